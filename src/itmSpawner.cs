@@ -42,6 +42,17 @@ public class itmSpawner : MonoBehaviour {
     _newObj.transform.position = _myTransform.position;
     _newObj.SetActive(true);
   }
+  /// <summary>
+  /// Deactivates each active obstacle of the pool within range units of the player.
+  /// </summary>
+  public void ShockWave(int range) {
+    Vector3 plyrPos = levelManager.instance.plyr.transform.position;
+    for (int i = 0; i < _Objs.Length; i++) {
+      if (_Objs[i].activeSelf && _Objs[i].GetComponent<killTrigger>() != null
+        && Vector3.Distance(_Objs[i].transform.position, plyrPos) <= range)
+        _Objs[i].SetActive(false);
+    }
+  }
   private IEnumerator RandHeight() {
     while (true) {
       yield return new WaitForSeconds(Random.Range(1f, 3f));

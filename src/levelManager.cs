@@ -10,7 +10,7 @@ public class levelManager : MonoBehaviour
 
     public playerController plyr { get; private set; }
     public camController cam { get; private set; }
-    public spawner spawner { get; private set; }
+    public itmSpawner spawner { get; private set; }
     public adManager adManager { get; private set; }
 
     public int speed { get; private set; }
@@ -86,7 +86,7 @@ public class levelManager : MonoBehaviour
         
         plyr = FindObjectOfType<playerController>();
         cam = FindObjectOfType<camController>();
-        spawner = FindObjectOfType<spawner>();
+        spawner = FindObjectOfType<itmSpawner>();
         if(!PlayerPrefs.HasKey("playedTime"))
         {
             PlayerPrefs.SetInt("playedTime", 0);
