@@ -266,7 +266,7 @@ public class levelManager : MonoBehaviour
         Time.timeScale = 0;
         while (Time.timeScale < _timeScale)
         {
-            Time.timeScale += Time.deltaTime;
+            Time.timeScale += Time.unscaledDeltaTime;
             yield return null;
         }
         Time.timeScale = _timeScale;
@@ -282,7 +282,7 @@ public class levelManager : MonoBehaviour
         plyr.GetComponent<SpriteRenderer>().enabled = true;
         // Speed drops after an escape but never below 10. For example, moveSpeed 14 gives 10 and
         // moveSpeed 20 gives 12. The label shows speed times 5.
-        plyr.isSpeed = ((plyr.moveSpeed - 6) < 10) ? 10 : (plyr.moveSpeed - 8);
+        plyr.isSpeed = ((plyr.moveSpeed - 8) < 10) ? 10 : (plyr.moveSpeed - 8);
         plyr.moveSpeed = plyr.isSpeed;
         _speedTxt.text = (plyr.isSpeed * 5).ToString();
         livesTxt.text = String.Format("Lives - {0}", lives);
@@ -447,7 +447,6 @@ public class levelManager : MonoBehaviour
 
     public void BtnReset_Click()
     {
-        SceneManager.LoadScene(0);
         Resume();
         StartCoroutine(BtnResetCo());
     }
