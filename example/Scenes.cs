@@ -124,7 +124,8 @@ public static class Scenes
     private static GameObject Menu(string name)
     {
         GameObject o = Make(name);
-        o.AddComponent<RectTransform>();
+        // Laid out off its anchors, as a panel in the editor may be, until menu.Awake stretches it.
+        o.AddComponent<RectTransform>().offsetMax = new Vector2(-40, -40);
         o.AddComponent<menu>();
         o.AddComponent<Animator>();
         o.AddComponent<CanvasGroup>();
