@@ -125,7 +125,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
-        internal new object MemberwiseClone() { return base.MemberwiseClone(); }
         internal virtual void ResetState() { }
     }
 
