@@ -266,7 +266,9 @@ public class levelManager : MonoBehaviour
         Time.timeScale = 0;
         while (Time.timeScale < _timeScale)
         {
-            Time.timeScale += Time.unscaledDeltaTime;
+            // The ramp holds while the game is paused; Resume then gives the whole scale back.
+            if (!_isPaused)
+                Time.timeScale += Time.unscaledDeltaTime;
             yield return null;
         }
         Time.timeScale = _timeScale;
@@ -443,6 +445,9 @@ public class levelManager : MonoBehaviour
         _pauseMenu.SetActive(false);
         _AUSrc[1].PlayOneShot(_btnClickSFX);
         Resume();
+        // The ad menu, still open under the pause menu, keeps time stopped.
+        if (_adMenu.activeSelf)
+            Time.timeScale = 0;
     }
 
     public void BtnReset_Click()
@@ -508,9 +513,11 @@ public class levelManager : MonoBehaviour
     {
         _isPaused = true;
         _cnvs.pixelPerfect = true;
-        // The current scale is saved so Resume restores it rather than assuming 1. A Resume
-        // without an earlier Pause uses the value captured in Start.
-        _timeScale = Time.timeScale;
+        // The scale of play is saved so Resume restores it rather than assuming 1; a clock that the
+        // ad menu stopped or an escape is still ramping up is not it. Until a Pause saves one, the
+        // value captured in Start is used.
+        if (Time.timeScale >= _timeScale)
+            _timeScale = Time.timeScale;
         Time.timeScale = 0;
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
         // Records whether music was playing so Resume only unpauses music that Pause stopped.

@@ -228,7 +228,7 @@ public class GameTests
         Assert.Equal(0, Time.timeScale);
         Assert.False(Find("Wall").activeSelf);
 
-        Run("click LevelManager BtnAdReward_Click");
+        Run("key Escape", "wait 0.1", "key Escape", "wait 0.1", "click LevelManager BtnAdReward_Click");
         Assert.Contains("Ad shown: rewardedVideo", _out.ToString());
         Assert.True(Until(() => Time.timeScale == 1, 1.2f));
         Assert.True(Until(() => !Player.GetComponent<SpriteRenderer>().enabled, 0.5f));
@@ -237,6 +237,14 @@ public class GameTests
         Assert.Equal("50", Label("SpeedText").text);
         Assert.True(Player.transform.position.x > x + 10);
         Assert.Equal(0, levelManager.instance.lives);
+
+        // Paused while time ramps back, the game stands still and resumes at the whole scale.
+        levelManager.instance.lives = 1;
+        levelManager.instance.KillPlyr();
+        Run("wait 0.5", "key Escape", "wait 1");
+        Assert.Equal(0, Time.timeScale);
+        Run("key Escape", "wait 0.1");
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -244,8 +252,11 @@ public class GameTests
     {
         Play();
         levelManager.instance.KillPlyr();
+        // Paused and resumed on the ad menu, time stays stopped until the menu is answered.
+        Run("key Escape", "wait 0.1", "key Escape", "wait 0.1");
+        Assert.Equal(0, Time.timeScale);
         Run("click LevelManager BtnAdReject_Click");
-        Assert.Contains("Ad shown: video", _out.ToString());
+        Assert.Equal(2, Regex.Matches(_out.ToString(), "Ad shown: video").Count);
         Assert.False(Player.gameObject.activeSelf);
         Assert.True(Find("DeathFX").GetComponent<ParticleSystem>().isPlaying);
         Assert.False(Until(() => Find("FinishMenu").activeSelf, 2.9f));
