@@ -52,7 +52,7 @@ public class colorBlock : MonoBehaviour
             // The blend factor runs from -0.5 to 1.5, and Lerp clamps it, so scale stays at 1 for
             // part of each cycle.
             _sparkleTform.localScale =
-                Vector3.Lerp(new Vector3(1.0f, 1.0f, 1.0f), new Vector3(2.0f, 2.0f, 1.0f), (Mathf.Sin(5 * Time.time) + 0.5f) / 1.0f);
+                Vector3.Lerp(Vector3.one, new Vector3(2.0f, 2.0f, 1.0f), Mathf.Sin(5 * Time.time) + 0.5f);
 
             yield return null;
         }

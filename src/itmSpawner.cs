@@ -24,7 +24,7 @@ public class itmSpawner : MonoBehaviour {
     // Moves the spawner just past the right screen edge: half the view width is orthographicSize
     // times aspect, plus the offset.
     _myTransform.position += Vector3.right * (Camera.main.orthographicSize 
-    * ((float)Screen.width / (float)Screen.height) + _offset);
+    * ((float)Screen.width / Screen.height) + _offset);
     // The delay and repeat interval are each rolled once, so spawns keep a fixed rhythm for the
     // whole run.
     InvokeRepeating("Spawn", Random.Range(_minTime, _maxTime), Random.Range(_minTime, _maxTime));

@@ -141,7 +141,7 @@ public class levelManager : MonoBehaviour
         // Moves the spawn point left by half the view width divided by 1.4. For example, size 5 at
         // 16:9 gives 8.89 / 1.4 ≈ 6.35 units. SpeedCo uses the same formula for the camera
         // look-ahead.
-        _spawnFX.transform.position -= Vector3.right * ((_cam.orthographicSize * ((float)Screen.width / (float)Screen.height)) / 1.4f);
+        _spawnFX.transform.position -= Vector3.right * ((_cam.orthographicSize * ((float)Screen.width / Screen.height)) / 1.4f);
         _myTform.position = _spawnFX.transform.position;
 
         // Distance is measured from this x. Update makes this transform follow the player every
@@ -360,7 +360,7 @@ public class levelManager : MonoBehaviour
                 elapsedTime += Time.deltaTime / 3;
                 _cam.orthographicSize = Mathf.Lerp(camSizeA, camSizeB, elapsedTime);
                 // The look-ahead is recomputed from the new size so it follows the zoom.
-                cam._lookAheadX = (_cam.orthographicSize * ((float)Screen.width / (float)Screen.height)) / 1.4f;
+                cam._lookAheadX = (_cam.orthographicSize * ((float)Screen.width / Screen.height)) / 1.4f;
                 yield return null;
             }
             // Flipping both flags reverses the direction of the next zoom.
