@@ -34,13 +34,13 @@ public class itmSpawner : MonoBehaviour {
   // Spawns only when ground of the masked layers lies under the spawn point.
   if(!Physics2D.OverlapCircle(_myTransform.position, 0.2f, _rayCol.value))
       return;
-    GameObject _newObj = _Objs[Random.Range(0, _Objs.Length)];
+    GameObject newObj = _Objs[Random.Range(0, _Objs.Length)];
     // A chosen object that is already active is skipped, not replaced, so that tick spawns
     // nothing.
-    if (_newObj.activeSelf)
+    if (newObj.activeSelf)
       return;
-    _newObj.transform.position = _myTransform.position;
-    _newObj.SetActive(true);
+    newObj.transform.position = _myTransform.position;
+    newObj.SetActive(true);
   }
   /// <summary>
   /// Deactivates each active obstacle of the pool within range units of the player.

@@ -561,14 +561,14 @@ public class levelManager : MonoBehaviour
 
 
     //For Unlocking Achievements
-    public void UnlockScoreAchievement(string s)
+    public void UnlockScoreAchievement(string achievementId)
     {
         Debug.Log("Please unlock my first achievemenst");
         // Reporting 100 percent progress unlocks the achievement. Without a signed-in user nothing
         // is reported.
         if (Social.localUser.authenticated)
         {
-            Social.ReportProgress(s, 100.0, (bool success) =>
+            Social.ReportProgress(achievementId, 100.0, (bool success) =>
             {
             if (success)
             {

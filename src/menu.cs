@@ -8,10 +8,10 @@ public class menu : MonoBehaviour {
     _anim = this.GetComponent<Animator>();
     _canvasGroup = this.GetComponent<CanvasGroup>();
     // Zero offsets stretch the panel to fill its anchors.
-    RectTransform _rect = this.GetComponent<RectTransform>();
+    RectTransform rect = this.GetComponent<RectTransform>();
     Vector2 offset = new Vector2(0,0);
-    _rect.offsetMin = offset;
-    _rect.offsetMax = offset;
+    rect.offsetMin = offset;
+    rect.offsetMax = offset;
   }
   public void Update()
   {
