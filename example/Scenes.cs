@@ -1,5 +1,5 @@
-// The two scenes, made in code with the fewest objects that let every job run. Serialized
-// private fields are set by reflection, as a scene file would.
+// The two scenes, made in code with the fewest objects that let every part of the game run.
+// Serialized private fields are set by reflection, as a scene file would.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
